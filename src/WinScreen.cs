@@ -1,0 +1,276 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Locale;
+
+/// <summary>
+/// Victory screen. Values count up from zero to LevelStatistics totals, and the coins, diamonds and
+/// hero experience are added to the global totals.
+/// </summary>
+public class WinScreen : BasicWindow
+{
+	public UILabel LevelText;
+	public UILabel KillsText;
+	public UILabel ExpiriensText;
+	public UILabel LifeText;
+	public UILabel LevelProgressText;
+	public UISlider LevelProgressSlider;
+	public UILabel CoinsText;
+	public UILabel DiamondsText;
+
+	public int Level = 0;
+	public int Kills = 0;
+	public int Expiriens = 0;
+	public int Life = 0;
+
+	public int StartProgress = 0;
+
+	public int Coins = 0;
+	public int Diamonds = 0;
+
+	public AudioClip winSound;
+
+	public float MaxTime = 1.0f;
+
+	private float targetExp;
+
+	public void Start()
+	{
+		// An ad shows on every fifth win/lose screen, counted before the increment. The persisted
+		// counter alternates between Chartboost (even) and AdBuddiz (odd).
+		int isShowAD = ConfigManager.Instance.GetParameterAsInt ("isShowAD", 1);
+		int counter = ConfigManager.Instance.GetParameterAsInt("adCounterWin",1);
+		if (isShowAD == 1 && (WindowsController.Instance.winLoseShows % 5 == 0)) {
+			if(counter % 2 ==0) {
+				IWChartboostManager.Instance.ShowInterstitial ();
+			} else {
+				AdBuddizBinding.ShowAd();
+			}
+			ConfigManager.Instance.SetParameterAsInt("adCounterWin",counter + 1);
+		}
+		WindowsController.Instance.winLoseShows++;
+		TutorialManager.Instance.ShowTutorial ("Tutorial_7");
+		// Advances the active level before any counting starts. The analytics below therefore use
+		// ActiveMissionLevel-1 for the level that was just finished.
+		LevelStatistics.ActiveLevel++;
+		Expiriens = 0;
+		Kills = 0;
+		Level = 0;
+		StartProgress = 0;
+		LevelText.text = GlobalVariables.HeroLevel.ToString ();
+		ExpiriensText.text = "0";
+		LevelProgressText.text = GlobalVariables.HeroExpiriens.ToString () + "/" + GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel);
+		CoinsText.text = "0";
+		DiamondsText.text = "0";
+		LevelProgressSlider.sliderValue = GlobalVariables.HeroExpiriens / GlobalVariables.GetNeedExpForLvl(GlobalVariables.HeroLevel);
+		KillsText.text = Kills.ToString ();
+		LifeText.text = (LevelStatistics.Life * 100.0f).ToString ("F0") + "%";
+
+		audio.clip = winSound;
+		audio.Play();
+		// Starts playback at zero volume, then fades up over 0.5 s to avoid an abrupt start.
+		audio.volume = 0.0f;
+		iTween.AudioTo (this.gameObject, iTween.Hash("volume", 1.0f, "time", 0.5f));
+
+		int gameTry = ConfigManager.Instance.GetParameterAsInt ("LevelTry" + (GlobalVariables.ActiveMissionLevel - 1).ToString (), 0);
+		float money = ConfigManager.Instance.GetParameterAsFloat ("MoneyOnLevel" + (GlobalVariables.ActiveMissionLevel - 1).ToString (), 0.0f);
+
+		Dictionary<string,string> event1 = new Dictionary<string, string> ();
+		event1.Add ("Level", (GlobalVariables.ActiveMissionLevel-1).ToString ());
+		event1.Add ("LevelTry", gameTry.ToString ());
+		event1.Add ("MoneyOnLevel", money.ToString ());
+		FlurryAndroid.logEvent ("LevelComplete", event1);
+
+		MusicController.Instance.FaddingSound ();
+		if (LevelStatistics.Life >= 0.9999f) {
+			IWAchivementManager.Instance.UpdateAchive("achive_defender",1);
+		}
+		if (Level >= 75) {
+			IWAchivementManager.Instance.UpdateAchive("achive_researcher",1);
+		}
+	}
+	
+	/// <summary>
+	/// Any tap skips the count-up to its final values.
+	/// </summary>
+	void Update()
+	{
+		if (Input.GetMouseButtonDown (0)) {
+			TutorialManager.Instance.CompleteTutorial ("Tutorial_7");
+			FastCount ();
+		}
+	}
+
+	void PostFacebook () {
+		IWFacebookApiManager.Instance.PostMessageWithDialog("https://store.example/apps/details?id=com.example.survivingballad", LocalizationDB.Instance.GetStringByKey("messagePostSocial"), delegate(bool b, string s) {
+			int isGift = ConfigManager.Instance.GetParameterAsInt("FreeCoinsForFacebook"+GlobalVariables.ActiveMissionLevel.ToString(),0);
+			if(isGift == 0) {
+				ConfigManager.Instance.SetParameterAsInt("FreeCoinsForFacebook"+GlobalVariables.ActiveMissionLevel.ToString(),1);
+				GlobalVariables.Coins += LevelStatistics.Coins;
+				GlobalVariables.Diamonds += LevelStatistics.Diamonds;
+			}
+			Debug.Log("post state: "+b);
+		});
+	}
+
+	void PostTwitter () {
+		IWTwitterApiManager.Instance.PostUpdate(LocalizationDB.Instance.GetStringByKey("messagePostSocial"),delegate(bool b) {
+			Debug.Log("post state: "+b);
+		});
+	}
+	
+	/// <summary>
+	/// Called by WindowsController once the fade-in completes, so the counts run on a visible
+	/// screen.
+	/// </summary>
+	public void Set()
+	{
+		StartCoroutine("KillsCount");
+		StartCoroutine("CoinsCount");
+		StartCoroutine("DiamondsCount");
+		StartCoroutine("ExpiriensCount");
+	}
+	
+	/// <summary>
+	/// Finishes the counters first, so the experience and level-ups are applied before the screen
+	/// is destroyed.
+	/// </summary>
+	public override void Close()
+	{
+		FastCount();
+		WindowsController.Instance.StartFadeTo(EGameState.SKILLS);
+	}
+	/// <summary>
+	/// Stops each running counter and jumps straight to its final value. Coins and diamonds were
+	/// already added globally when their coroutine started, so only the display changes here.
+	/// </summary>
+	private void FastCount()
+	{
+		if (Coins != LevelStatistics.Coins) {
+			StopCoroutine ("CoinsCount");
+			Coins = LevelStatistics.Coins;
+			CoinsText.text = Coins.ToString ();
+			
+		}
+		if (Kills != LevelStatistics.Kills) {
+			StopCoroutine ("KillsCount");
+			Kills = LevelStatistics.Kills;
+			KillsText.text = Kills.ToString ();
+		}
+		if (Diamonds != LevelStatistics.Diamonds) {
+			StopCoroutine ("DiamondsCount");
+			Diamonds = LevelStatistics.Diamonds;
+			DiamondsText.text = Diamonds.ToString ();
+		}
+		if (Expiriens != LevelStatistics.Expiriens) {
+			StopCoroutine("ExpiriensCount");
+			// Restores the hero experience from targetExp, which UpdateExpBar has already reduced
+			// for each level-up applied so far.
+			GlobalVariables.HeroExpiriens = targetExp;
+			Expiriens = LevelStatistics.Expiriens;
+			UpdateExpBar();
+			ExpiriensText.text = Expiriens.ToString ();
+		}
+	}
+	
+	IEnumerator KillsCount()
+	{
+		// Spreads the count over MaxTime. When a tick is shorter than 0.02 s the value jumps in
+		// larger steps; for example, 200 kills in 1 s gives a tick of 0.005 and a step of 4.
+		float _tick = MaxTime / LevelStatistics.Kills;
+		int step = Mathf.RoundToInt(0.02f / _tick);
+		while(Kills < LevelStatistics.Kills)
+		{
+			if(step > 1) {
+				Kills+=step;
+			}else {
+				Kills++;
+			}
+			KillsText.text = Kills.ToString();
+			yield return new WaitForSeconds(_tick);
+		}
+	}
+	
+	IEnumerator CoinsCount()
+	{
+		float _tick = MaxTime / LevelStatistics.Coins;
+		// The global total is credited in full up front, before any animation, so stopping the
+		// coroutine early does not lose coins.
+		GlobalVariables.Coins += LevelStatistics.Coins;
+		int step = Mathf.RoundToInt (0.02f / _tick);
+		while(Coins < LevelStatistics.Coins)
+		{
+			if(step > 1) {
+				Coins+=step;
+			}else {
+				Coins++;
+			}
+			CoinsText.text = Coins.ToString();
+
+			yield return new WaitForSeconds(_tick);
+		}
+	}
+	IEnumerator DiamondsCount()
+	{
+		float _tick = MaxTime / LevelStatistics.Diamonds;
+		int step = Mathf.RoundToInt (0.02f / _tick);
+		GlobalVariables.Diamonds += LevelStatistics.Diamonds;
+		while(Diamonds < LevelStatistics.Diamonds)
+		{
+			if(step > 1) {
+				Diamonds += step;
+			} else { 
+				Diamonds++;
+			}
+			DiamondsText.text = Diamonds.ToString();
+			yield return new WaitForSeconds(0.02f);
+		}
+	}
+	IEnumerator ExpiriensCount()
+	{
+		float _tick = MaxTime / LevelStatistics.Expiriens;
+		int step = Mathf.RoundToInt(0.02f / _tick);
+		// Final experience before any level-ups. UpdateExpBar subtracts each level's cost from it,
+		// so it always stays the value to restore at the end.
+		targetExp = GlobalVariables.HeroExpiriens + LevelStatistics.Expiriens;
+		Debug.Log(MaxTime+" / "+LevelStatistics.Expiriens);
+		Debug.Log ("TICK: " + (_tick*100000.0f));
+		Debug.Log ("STEP: " + step);
+		while(Expiriens < LevelStatistics.Expiriens)
+		{
+			if(step > 1) {
+				Expiriens += step;
+				GlobalVariables.HeroExpiriens += step;
+			} else {
+				Expiriens++;
+				GlobalVariables.HeroExpiriens++;
+			}
+			ExpiriensText.text = Expiriens.ToString();
+			UpdateExpBar();
+			yield return new WaitForSeconds(0.02f);
+		}
+		// Overwrites the stepped value, because a step larger than 1 can overshoot the exact
+		// total.
+		GlobalVariables.HeroExpiriens = targetExp;
+	}
+	
+	/// <summary>
+	/// Applies at most one level-up per call. Because the counter calls this each step, an
+	/// overshoot carries into the next level over later calls.
+	/// </summary>
+	void UpdateExpBar()
+	{
+		if (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel)) {
+			GlobalVariables.HeroExpiriens -= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel);
+			// Keeps targetExp in sync with the leftover experience, so the final assignment does
+			// not undo the level-up.
+			targetExp -= GlobalVariables.GetNeedExpForLvl(GlobalVariables.HeroLevel);
+
+			GlobalVariables.HeroLevel ++;
+			LevelText.text = GlobalVariables.HeroLevel.ToString();
+			animation.Play("LevelUp");
+		}
+		LevelProgressText.text = GlobalVariables.HeroExpiriens.ToString () + "/" + GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel);
+		LevelProgressSlider.sliderValue = GlobalVariables.HeroExpiriens / GlobalVariables.GetNeedExpForLvl(GlobalVariables.HeroLevel);
+	}
+}
