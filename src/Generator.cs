@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Starts a level of the game scene: the enemies of the mission level are counted, generation starts,
-/// and Launch marks the level as started.
+/// Starts a level of the game scene: the level's statistics start from nothing, generation starts, and
+/// Launch marks the level as started.
 /// </summary>
 public class Generator : MonoBehaviour
 {
@@ -10,7 +10,6 @@ public class Generator : MonoBehaviour
 
     public bool GameStarted;
     public bool Generating;
-    public int EnemiesForLevel;
 
     void Awake()
     {
@@ -19,7 +18,11 @@ public class Generator : MonoBehaviour
 
     public void RefreshEnemiesForLevel()
     {
-        EnemiesForLevel = 10 + 2 * GlobalVariables.ActiveMissionLevel;
+        LevelStatistics.Kills = 0;
+        LevelStatistics.Coins = 0;
+        LevelStatistics.Diamonds = 0;
+        LevelStatistics.Expiriens = 0;
+        LevelStatistics.Life = 1;
     }
 
     public void StartGenerate()

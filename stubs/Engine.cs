@@ -111,7 +111,6 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null && activeInHierarchy) b.Activate(true);
@@ -134,6 +133,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject;
+        public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
