@@ -51,8 +51,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
