@@ -19,7 +19,7 @@ public class MagicButton : MonoBehaviour {
 
     private MagicSkillParameters magicSkillParameters;
     /// <summary>
-    /// Negative means ready; a positive value is the cooldown seconds still left.
+    /// Zero or less means ready; a positive value is the cooldown seconds still left.
     /// </summary>
     private float useDeltaTime = -1;
 
@@ -67,9 +67,9 @@ public class MagicButton : MonoBehaviour {
 
     public void UseMagic()
     {
-        // Taps do nothing before the game starts or during cooldown.
+        // Taps do nothing before the game starts, during cooldown or while mana is too low.
         if (!Generator.Instance.GameStarted) return;
-        if (useDeltaTime < 0)
+        if (useDeltaTime <= 0 && !lowManaObject.activeSelf)
         {
             TutorialManager.Instance.CompleteTutorial("Tutorial_6");
             MagicSkillController.Instance.ActivateMagic(this.selectedItemKey);

@@ -85,7 +85,7 @@ public class WinScreen : BasicWindow
 		if (LevelStatistics.Life >= 0.9999f) {
 			IWAchivementManager.Instance.UpdateAchive("achive_defender",1);
 		}
-		if (Level >= 75) {
+		if (GlobalVariables.HeroLevel >= 75) {
 			IWAchivementManager.Instance.UpdateAchive("achive_researcher",1);
 		}
 	}
@@ -104,7 +104,7 @@ public class WinScreen : BasicWindow
 	void PostFacebook () {
 		IWFacebookApiManager.Instance.PostMessageWithDialog("https://store.example/apps/details?id=com.example.survivingballad", LocalizationDB.Instance.GetStringByKey("messagePostSocial"), delegate(bool b, string s) {
 			int isGift = ConfigManager.Instance.GetParameterAsInt("FreeCoinsForFacebook"+GlobalVariables.ActiveMissionLevel.ToString(),0);
-			if(isGift == 0) {
+			if(b && isGift == 0) {
 				ConfigManager.Instance.SetParameterAsInt("FreeCoinsForFacebook"+GlobalVariables.ActiveMissionLevel.ToString(),1);
 				GlobalVariables.Coins += LevelStatistics.Coins;
 				GlobalVariables.Diamonds += LevelStatistics.Diamonds;
@@ -164,11 +164,13 @@ public class WinScreen : BasicWindow
 		}
 		if (Expiriens != LevelStatistics.Expiriens) {
 			StopCoroutine("ExpiriensCount");
-			// Restores the hero experience from targetExp, which UpdateExpBar has already reduced
-			// for each level-up applied so far.
-			GlobalVariables.HeroExpiriens = targetExp;
+			// Adds the experience not yet counted; level-ups applied so far have already reduced
+			// the hero experience.
+			GlobalVariables.HeroExpiriens += LevelStatistics.Expiriens - Expiriens;
 			Expiriens = LevelStatistics.Expiriens;
-			UpdateExpBar();
+			do {
+				UpdateExpBar();
+			} while (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel));
 			ExpiriensText.text = Expiriens.ToString ();
 		}
 	}
@@ -182,7 +184,7 @@ public class WinScreen : BasicWindow
 		while(Kills < LevelStatistics.Kills)
 		{
 			if(step > 1) {
-				Kills+=step;
+				Kills += Mathf.Min(step, LevelStatistics.Kills - Kills);
 			}else {
 				Kills++;
 			}
@@ -201,7 +203,7 @@ public class WinScreen : BasicWindow
 		while(Coins < LevelStatistics.Coins)
 		{
 			if(step > 1) {
-				Coins+=step;
+				Coins += Mathf.Min(step, LevelStatistics.Coins - Coins);
 			}else {
 				Coins++;
 			}
@@ -218,7 +220,7 @@ public class WinScreen : BasicWindow
 		while(Diamonds < LevelStatistics.Diamonds)
 		{
 			if(step > 1) {
-				Diamonds += step;
+				Diamonds += Mathf.Min(step, LevelStatistics.Diamonds - Diamonds);
 			} else { 
 				Diamonds++;
 			}
@@ -230,15 +232,16 @@ public class WinScreen : BasicWindow
 	{
 		float _tick = MaxTime / LevelStatistics.Expiriens;
 		int step = Mathf.RoundToInt(0.02f / _tick);
-		// Final experience before any level-ups. UpdateExpBar subtracts each level's cost from it,
-		// so it always stays the value to restore at the end.
-		targetExp = GlobalVariables.HeroExpiriens + LevelStatistics.Expiriens;
+		// Final experience before any level-ups, less what a tap has already added. UpdateExpBar
+		// subtracts each level's cost from it, so it always stays the value to restore at the end.
+		targetExp = GlobalVariables.HeroExpiriens + LevelStatistics.Expiriens - Expiriens;
 		Debug.Log(MaxTime+" / "+LevelStatistics.Expiriens);
 		Debug.Log ("TICK: " + (_tick*100000.0f));
 		Debug.Log ("STEP: " + step);
 		while(Expiriens < LevelStatistics.Expiriens)
 		{
 			if(step > 1) {
+				step = Mathf.Min(step, LevelStatistics.Expiriens - Expiriens);
 				Expiriens += step;
 				GlobalVariables.HeroExpiriens += step;
 			} else {
@@ -249,8 +252,7 @@ public class WinScreen : BasicWindow
 			UpdateExpBar();
 			yield return new WaitForSeconds(0.02f);
 		}
-		// Overwrites the stepped value, because a step larger than 1 can overshoot the exact
-		// total.
+		// Sets the exact total that targetExp kept in step with the level-ups.
 		GlobalVariables.HeroExpiriens = targetExp;
 	}
 	

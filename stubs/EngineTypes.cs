@@ -35,6 +35,7 @@ namespace UnityEngine
     {
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Clamp01(float f) { return Math.Max(0f, Math.Min(1f, f)); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
     }
 
     public static class Time

@@ -66,12 +66,15 @@ public class IWIAPManager
 public class IWFacebookApiManager
 {
     public static IWFacebookApiManager Instance { get { return Engine.Single<IWFacebookApiManager>(); } }
+    bool signedIn;
     public void Init() { Services.Calls.Add("Facebook.Init"); }
+
+    public void SignIn() { signedIn = true; }
 
     public void PostMessageWithDialog(string url, string message, Action<bool, string> callback)
     {
         Services.Calls.Add("Facebook.Post " + message);
-        callback(false, "not signed in");
+        callback(signedIn, signedIn ? "posted" : "not signed in");
     }
 }
 

@@ -52,6 +52,22 @@ public class MagicTests
     }
 
     [Fact]
+    public void ASpellWithoutCooldownIsReadyAgainAtOnce()
+    {
+        StartLevel(UpgradeKey.Fireball);
+        MagicSkillParameters fireball = UpgradesStorage.Instance.GetMagicParameters(UpgradeKey.Fireball);
+        fireball.cooldownTime = 0;
+        try
+        {
+            Host.Click("FireMagic");
+            Host.Tap(480, 320);
+            Host.Click("FireMagic");
+            Assert.True(MagicSkillController.Instance.isMagicActivated);
+        }
+        finally { fireball.cooldownTime = 3; }
+    }
+
+    [Fact]
     public void NoSpellIsArmedBeforeTheLevelStarts()
     {
         Game.Start();
@@ -77,10 +93,12 @@ public class MagicTests
         MagicButton wave = Host.Find("AirMagic").GetComponent<MagicButton>();
         wave.UpdateWindow();
         Assert.True(wave.lowManaObject.activeSelf);
+        Host.Wait(7);
+        Host.Click("AirMagic");
+        Assert.False(MagicSkillController.Instance.isMagicActivated);
 
         Item(UpgradeKey.Wave).SelectionState = SkillSelectState.SELECTED;
         wave.UpdateWindow();
-        Host.Wait(7);
         Host.Click("AirMagic");
         Host.Tap(480, 320);
         Assert.Equal(8, Hero.Instance.Stats.MP.Value);

@@ -56,10 +56,26 @@ public class WinScreenTests
     }
 
     [Fact]
+    public void ATapDuringTheFadeInKeepsTheHerosExperience()
+    {
+        Game.Start();
+        GlobalVariables.HeroLevel = 75;
+        GlobalVariables.HeroExpiriens = 60;
+        LevelStatistics.Expiriens = 30;
+        WindowsController.Instance.StartFadeTo(EGameState.END_SCREEN);
+        Host.Wait(0.6f);
+        Host.Tap(100, 100);
+        Host.Wait(1);
+        Assert.Equal(90, GlobalVariables.HeroExpiriens);
+        Assert.Equal(1, IWAchivementManager.Instance.GetAchiveByID("achive_researcher").CurrentPoints);
+    }
+
+    [Fact]
     public void FacebookGivesTheLevelsRewardOncePerLevelAndTwitterPosts()
     {
         Game.Start();
         Win(1, 40, 2, 1, 1);
+        IWFacebookApiManager.Instance.SignIn();
         Host.Click("Facebook");
         Host.Click("Facebook");
         Assert.Equal(180, GlobalVariables.Coins);
