@@ -168,9 +168,7 @@ public class WinScreen : BasicWindow
 			// the hero experience.
 			GlobalVariables.HeroExpiriens += LevelStatistics.Expiriens - Expiriens;
 			Expiriens = LevelStatistics.Expiriens;
-			do {
-				UpdateExpBar();
-			} while (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel));
+			UpdateExpBar();
 			ExpiriensText.text = Expiriens.ToString ();
 		}
 	}
@@ -257,12 +255,12 @@ public class WinScreen : BasicWindow
 	}
 	
 	/// <summary>
-	/// Applies at most one level-up per call. Because the counter calls this each step, an
-	/// overshoot carries into the next level over later calls.
+	/// Applies every level-up that the hero experience covers, so a skip past several levels
+	/// applies them all.
 	/// </summary>
 	void UpdateExpBar()
 	{
-		if (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel)) {
+		while (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel)) {
 			GlobalVariables.HeroExpiriens -= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel);
 			// Keeps targetExp in sync with the leftover experience, so the final assignment does
 			// not undo the level-up.

@@ -56,6 +56,7 @@ public class MagicTests
     {
         StartLevel(UpgradeKey.Fireball);
         MagicSkillParameters fireball = UpgradesStorage.Instance.GetMagicParameters(UpgradeKey.Fireball);
+        float cooldown = fireball.cooldownTime;
         fireball.cooldownTime = 0;
         try
         {
@@ -64,7 +65,7 @@ public class MagicTests
             Host.Click("FireMagic");
             Assert.True(MagicSkillController.Instance.isMagicActivated);
         }
-        finally { fireball.cooldownTime = 3; }
+        finally { fireball.cooldownTime = cooldown; }
     }
 
     [Fact]
