@@ -77,16 +77,16 @@ public class MagicSkillController : MonoBehaviour {
     {
         if (pos != Vector3.zero)
         {
-            Transform cacheFireball = IWPoolManager.Instance.CreateObject(currentMagicParameters.magicObjectName);
-            cacheFireball.position = pos;
+            Transform magicObject = IWPoolManager.Instance.CreateObject(currentMagicParameters.magicObjectName);
+            magicObject.position = pos;
             if (currentMagic == UpgradeKey.Wave || currentMagic == UpgradeKey.Billow)
             {
                 // Wave and Billow are moved to z = -1 instead of the aimed z.
-                cacheFireball.position = new Vector3(pos.x, pos.y, -1);
+                magicObject.position = new Vector3(pos.x, pos.y, -1);
             }
             // Every aimed effect has its height fixed at -0.9 whatever the hit height was.
-            cacheFireball.position = new Vector3(cacheFireball.position.x, -0.9f, cacheFireball.position.z);
-            cacheFireball.localRotation = Quaternion.identity;
+            magicObject.position = new Vector3(magicObject.position.x, -0.9f, magicObject.position.z);
+            magicObject.localRotation = Quaternion.identity;
         }
         else
         {

@@ -71,10 +71,10 @@ public class ShopRealElement : MonoBehaviour
         if (isPurchased == 0)
         {
             ConfigManager.Instance.SetParameterAsInt("IsPurchased" + GlobalVariables.ActiveMissionLevel, 1);
-            var parameters2 = new System.Collections.Generic.Dictionary<string, string>();
-            parameters2.Add("Level", GlobalVariables.ActiveMissionLevel.ToString());
-            parameters2.Add("PurchaseId", purchaseid);
-            FlurryAndroid.logEvent("FirstPurchaseItemOnLevel", parameters2);
+            var firstPurchaseParameters = new System.Collections.Generic.Dictionary<string, string>();
+            firstPurchaseParameters.Add("Level", GlobalVariables.ActiveMissionLevel.ToString());
+            firstPurchaseParameters.Add("PurchaseId", purchaseid);
+            FlurryAndroid.logEvent("FirstPurchaseItemOnLevel", firstPurchaseParameters);
         }
         #endregion
     }

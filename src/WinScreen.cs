@@ -75,11 +75,11 @@ public class WinScreen : BasicWindow
 		int gameTry = ConfigManager.Instance.GetParameterAsInt ("LevelTry" + (GlobalVariables.ActiveMissionLevel - 1).ToString (), 0);
 		float money = ConfigManager.Instance.GetParameterAsFloat ("MoneyOnLevel" + (GlobalVariables.ActiveMissionLevel - 1).ToString (), 0.0f);
 
-		Dictionary<string,string> event1 = new Dictionary<string, string> ();
-		event1.Add ("Level", (GlobalVariables.ActiveMissionLevel-1).ToString ());
-		event1.Add ("LevelTry", gameTry.ToString ());
-		event1.Add ("MoneyOnLevel", money.ToString ());
-		FlurryAndroid.logEvent ("LevelComplete", event1);
+		Dictionary<string,string> parameters = new Dictionary<string, string> ();
+		parameters.Add ("Level", (GlobalVariables.ActiveMissionLevel-1).ToString ());
+		parameters.Add ("LevelTry", gameTry.ToString ());
+		parameters.Add ("MoneyOnLevel", money.ToString ());
+		FlurryAndroid.logEvent ("LevelComplete", parameters);
 
 		MusicController.Instance.FaddingSound ();
 		if (LevelStatistics.Life >= 0.9999f) {

@@ -91,7 +91,7 @@ public class WindowsController : MonoBehaviour
 			System.Collections.Generic.List<GPGAchievementMetadata> achives = PlayGameServices.getAllAchievementMetadata();
 			foreach(GPGAchievementMetadata item in achives)
 			{
-				IWAchive los = IWAchivementManager.Instance.GetAchiveByID(item.achievementId);
+				IWAchive achive = IWAchivementManager.Instance.GetAchiveByID(item.achievementId);
 				Debug.Log(item.progress.ToString());
 			}
 		}
