@@ -25,8 +25,8 @@ public class AchievementAboutWindow : MonoBehaviour
         AchiveIcon.spriteName = currentAchivement.isAchived ? "kubok_achieved" : "kubok_notAchieved";
 
         // Localization keys are the achievement id plus "Name" or "Desc".
-        AchiveNameLabel.text = LocalizationDB.Instance.GetStringByKey(this._achievementId + "Name"); ;
-        AchiveDescLabel.text = LocalizationDB.Instance.GetStringByKey(this._achievementId + "Desc"); ;
+        AchiveNameLabel.text = LocalizationDB.Instance.GetStringByKey(this._achievementId + "Name");
+        AchiveDescLabel.text = LocalizationDB.Instance.GetStringByKey(this._achievementId + "Desc");
         // Progress as a rounded percent: 3 of 8 points gives 37.5, shown as "38%". Nothing caps it
         // at 100.
         AchiveProgressLabel.text = Mathf.RoundToInt(currentAchivement.CurrentPoints / (float)currentAchivement.TargetPoints * 100) + "%";

@@ -143,7 +143,7 @@ public class MagicButton : MonoBehaviour {
             yield return 0;
             useDeltaTime -= Time.deltaTime;
         }
-        cooldownSprite.fillAmount = Mathf.Clamp01(1);
+        cooldownSprite.fillAmount = 1;
         cooldownSprite.MarkAsChanged();
     }
 }

@@ -67,7 +67,7 @@ public class MagicSkillButton : MonoBehaviour {
 
             // Reference comparison on purpose: only the slot holding the currently chosen upgrade
             // object shows the used and level badges.
-            if ((object)skill.curUpgrade == (object)skill.upgrades[MagicLevel])
+            if (skill.curUpgrade == skill.upgrades[MagicLevel])
             {
                 UsedSprite.SetActiveRecursively(true);
                 LevelSprite.SetActiveRecursively(true);

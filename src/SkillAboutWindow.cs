@@ -287,7 +287,7 @@ public class SkillAboutWindow : MonoBehaviour
         UpgradeItem currentItem = UpgradesStorage.Instance.GetItem(currentSkillKey);
         // Marks the item as selected; the UpdateWindow broadcast redraws every window with the new
         // choice.
-        currentItem.SelectionState = 1;
+        currentItem.SelectionState = SkillSelectState.SELECTED;
         WindowsController.Instance.UIRoot.BroadcastMessage("UpdateWindow", SendMessageOptions.DontRequireReceiver);
     }
 
