@@ -32,8 +32,6 @@ public class WinScreen : BasicWindow
 
 	public float MaxTime = 1.0f;
 
-	private float targetExp;
-
 	public void Start()
 	{
 		// An ad shows on every fifth win/lose screen, counted before the increment. The persisted
@@ -230,9 +228,6 @@ public class WinScreen : BasicWindow
 	{
 		float _tick = MaxTime / LevelStatistics.Expiriens;
 		int step = Mathf.RoundToInt(0.02f / _tick);
-		// Final experience before any level-ups, less what a tap has already added. UpdateExpBar
-		// subtracts each level's cost from it, so it always stays the value to restore at the end.
-		targetExp = GlobalVariables.HeroExpiriens + LevelStatistics.Expiriens - Expiriens;
 		Debug.Log(MaxTime+" / "+LevelStatistics.Expiriens);
 		Debug.Log ("TICK: " + (_tick*100000.0f));
 		Debug.Log ("STEP: " + step);
@@ -250,8 +245,6 @@ public class WinScreen : BasicWindow
 			UpdateExpBar();
 			yield return new WaitForSeconds(0.02f);
 		}
-		// Sets the exact total that targetExp kept in step with the level-ups.
-		GlobalVariables.HeroExpiriens = targetExp;
 	}
 	
 	/// <summary>
@@ -262,10 +255,6 @@ public class WinScreen : BasicWindow
 	{
 		while (GlobalVariables.HeroExpiriens >= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel)) {
 			GlobalVariables.HeroExpiriens -= GlobalVariables.GetNeedExpForLvl (GlobalVariables.HeroLevel);
-			// Keeps targetExp in sync with the leftover experience, so the final assignment does
-			// not undo the level-up.
-			targetExp -= GlobalVariables.GetNeedExpForLvl(GlobalVariables.HeroLevel);
-
 			GlobalVariables.HeroLevel ++;
 			LevelText.text = GlobalVariables.HeroLevel.ToString();
 			animation.Play("LevelUp");
